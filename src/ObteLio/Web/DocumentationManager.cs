@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml.Linq;
-using Privobex.Serialization;
 using System.Collections.ObjectModel;
 using ICSharpCode.SharpZipLib.Zip;
 

@@ -138,6 +138,29 @@ namespace ObteLio.Web
             /// throwing.
             /// </summary>
             public static string ConvertPublic(string input) => global::Markdig.Markdown.ToHtml(input ?? string.Empty, PublicPipeline);
+
+            /// <summary>
+            /// Returns a documentation page as one XHTML document: the front matter's "title" key
+            /// becomes the title, its other "key: value" lines meta tags, and the Markdown the body.
+            /// </summary>
+            public static string ConvertDocumentation(string input)
+            {
+                var document = global::Markdig.Markdown.Parse(input ?? string.Empty, DocumentationPipeline);
+                var head = new XElement("head");
+                var frontMatter = document.OfType<global::Markdig.Extensions.Yaml.YamlFrontMatterBlock>().FirstOrDefault();
+                foreach (var line in frontMatter?.Lines.ToString().Split('\n') ?? new string[0])
+                {
+                    int colon = line.IndexOf(':');
+                    if (colon <= 0)
+                        continue;
+
+                    var key = line.Substring(0, colon).Trim();
+                    var value = line.Substring(colon + 1).Trim().Trim('"', '\'');
+                    head.Add(key == "title" ? new XElement("title", value) : new XElement("meta", new XAttribute("name", key), new XAttribute("content", value)));
+                }
+
+                return "<html>" + head + "<body>" + global::Markdig.Markdown.ToHtml(document, DocumentationPipeline) + "</body></html>";
+            }
         }
 
         /// <summary>

@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using Privobex.Extensibility.EmbeddedImages;
-using Privobex.Serialization;
 
 #if Otter
 namespace Privobex.Otter.Web

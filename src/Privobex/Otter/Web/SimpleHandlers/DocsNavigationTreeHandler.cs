@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Web;
-using Privobex.Documentation;
 using Privobex.Web.Handlers;
 using Privobex.Web.PageFree;
 using Newtonsoft.Json;
