@@ -26,7 +26,7 @@ namespace Privobex.Web.PageFree
 
         public CanonicalUrlAttribute(string url) => this.url = url;
 
-        internal override bool IsMatch(string url) => string.Equals(this.url, url, StringComparison.OrdinalIgnoreCase);
+        internal override bool IsMatch(string url) => string.Equals(this.url, url, StringComparison.Ordinal);
     }
 
     /// <summary>
@@ -42,7 +42,7 @@ namespace Privobex.Web.PageFree
         }
         public RegexUrlAttribute(string prefix, string pattern)
         {
-            this.regex = new Regex("^" + Regex.Escape(prefix) + "(?:" + pattern + ")$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+            this.regex = new Regex("^" + Regex.Escape(prefix) + "(?:" + pattern + ")$", RegexOptions.CultureInvariant);
         }
 
         internal override bool IsMatch(string url) => this.regex.IsMatch(url);

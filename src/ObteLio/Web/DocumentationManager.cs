@@ -38,9 +38,9 @@ namespace ObteLio.Web
 
         protected override void InitializeInternal()
         {
-            // Clearing here lets initialization run again, but RootNode's children are never
-            // cleared, so a second run would add the tree twice.
+            // Clearing here lets initialization run again without adding the tree twice.
             this.nodes.Clear();
+            this.RootNode.ChildNodes.Clear();
 
             // Every top-level directory gets a null slot; a product with no "#" page keeps its
             // title-only node, while slots whose directory was skipped stay null.
@@ -156,6 +156,7 @@ namespace ObteLio.Web
                 if (node != null)
                 {
                     docNode = DocumentationNode.CreateFromFile(node, parent);
+                    docNode.IsDirectoryDocument = true;
                     this.nodes.Add(docNode.CanonicalUrlTitle, docNode);
                     this.CacheNewTags(docNode.Tags);
                 }

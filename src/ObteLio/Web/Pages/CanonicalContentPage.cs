@@ -137,6 +137,7 @@ namespace ObteLio.Web.Pages
                 this.IncludeClientResource(PrivobexLibCR.select2);
 
             this.MainContentCreator = new XControlCreator(this.XContent) { StartingPath = "/html/body" };
+            this.hasForm = this.XContent.XPathSelectElement("/html/body//form") != null;
             // Structural rules are added before literal replacements, matching the order used for
             // nested tabs.
             this.AddMainContentCreatorRules(this.MainContentCreator);

@@ -68,7 +68,7 @@ namespace ObteLio.Web
         public DocumentationNode(FileInfo file, XDocument xdoc, DocumentationNode parent, string relativeUrlPath)
             : this(file, xdoc, parent)
         {
-            this.OriginalUrlTitle = relativeUrlPath.TrimEnd('/');
+            this.OriginalUrlTitle = relativeUrlPath.TrimEnd('/', '#');
             this.CanonicalUrlTitle = canonicalTitleRegex.Replace(relativeUrlPath.ToLower(), string.Empty).TrimEnd('/');
         }
         private DocumentationNode(FileInfo file, XDocument xdoc, DocumentationNode parent)
