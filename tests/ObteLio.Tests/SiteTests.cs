@@ -78,7 +78,7 @@ namespace ObteLio.Tests
             var site = this.sites.Default;
             site.Write(Path.Combine(site.App, "WebContent", "downloads", "notes.txt"), "notes");
             site.Write(Path.Combine(site.App, "files", "setup.txt"), "setup");
-            Assert.Equal("logo", site.GetText("/buildmaster/images/logo.txt"));
+            Assert.Equal("logo", site.GetText("/buildmaster/logo.txt"));
             Assert.Equal("notes", site.GetText("/downloads/notes.txt"));
             Assert.Equal("setup", site.GetText("/files/setup.txt"));
             Assert.Contains("/tree.json", site.GetText("/resources/scripts/privobex_documentationmenu2.js"));
@@ -118,7 +118,7 @@ namespace ObteLio.Tests
         [Fact]
         public void UpperCaseSdkPathsAndFilesAreNotRedirected()
         {
-            Assert.Equal(HttpStatusCode.OK, this.sites.Default.Get("/buildmaster/images/logo.txt").StatusCode);
+            Assert.Equal(HttpStatusCode.OK, this.sites.Default.Get("/buildmaster/logo.txt").StatusCode);
             Assert.NotEqual(HttpStatusCode.MovedPermanently, this.sites.Default.Get("/sdk/Missing/Type").StatusCode);
         }
 

@@ -52,7 +52,7 @@ namespace ObteLio.Tests
             site.Write(Path.Combine(product, "reference", "api.htm"), page("API", "", "<p>The API.</p>"));
             site.Write(Path.Combine(product, "future.htm"), page("Future", meta("placeholder", "true"), "<p>Soon.</p>"));
             site.Write(Path.Combine(product, "moved.htm"), page("Moved", meta("redirect", "/docs/buildmaster/builds"), "<p>Moved.</p>"));
-            site.Write(Path.Combine(product, "images", "logo.txt"), "logo");
+            site.Write(Path.Combine(product, "logo.txt"), "logo");
             using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(Path.Combine(product, "bundle.zip"))))
             {
                 foreach (var (name, text) in new[] { ("#.htm", page("Bundle", meta("sequence", "4"), "<p>Bundle home.</p>")), ("part.htm", page("Bundle Part", "", "<p>Zipped page.</p>")) })

@@ -34,7 +34,7 @@ namespace ObteLio.Web.SimpleHandlers
 
             var root = DocumentationManager.Instance.ProductRootNodes[productName];
 
-            bool indent = context.Request.QueryString["indent"] != null;
+            bool indent = context.Request.QueryString["indent"] != null || context.Request.QueryString.GetValues(null)?.Contains("indent") == true;
 
             using (var writer = new JsonTextWriter(context.Response.Output) { Formatting = indent ? Formatting.Indented : Formatting.None })
             {
