@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Web;
 using Privobex.Web.Handlers;
@@ -113,9 +114,21 @@ namespace Privobex.Web
 
         public bool IsReusable => this.handler.IsReusable;
 
+        /// <summary>
+        /// The wrapped handler is the context's CurrentHandler while it runs; Mono keeps the list
+        /// of current handlers internal, so it is reached by reflection.
+        /// </summary>
         public void ProcessRequest(HttpContext context)
         {
-            this.handler.EndProcessRequest(this.handler.BeginProcessRequest(context, null, null));
+            typeof(HttpContext).GetMethod("PushHandler", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(context, new object[] { this.handler });
+            try
+            {
+                this.handler.EndProcessRequest(this.handler.BeginProcessRequest(context, null, null));
+            }
+            finally
+            {
+                typeof(HttpContext).GetMethod("PopHandler", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(context, null);
+            }
         }
     }
 
