@@ -15,7 +15,8 @@ internal static class Program
             return 2;
         }
 
-        var lessFile = args[0];
+        // The site passes Windows-style paths; less needs this platform's separator.
+        var lessFile = args[0].Replace('\\', Path.DirectorySeparatorChar);
         var lessc = ConfigurationManager.AppSettings["lessc"] ?? "lessc";
         var startInfo = new ProcessStartInfo("node", $"\"{lessc}\" \"{lessFile}\" \"{Path.ChangeExtension(lessFile, ".css")}\"")
         {

@@ -52,7 +52,7 @@ namespace ObteLio.Web
                     new ProcessStartInfo
                     {
                         FileName = AH.CoalesceString(ObteLioConfig.GitPath, "git.exe"),
-                        WorkingDirectory = ObteLioConfig.DocumentationPath.TrimEnd('\\'),
+                        WorkingDirectory = ObteLioConfig.DocumentationPath,
                         Arguments = "log -1 --format=\"%H %d\"",
                         UseShellExecute = false,
                         RedirectStandardOutput = true,

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Web;
 using System.Web.Configuration;
 using Privobex.Diagnostics;
@@ -11,9 +12,9 @@ namespace ObteLio.Web
         public static bool LocalDevelopment => localDevelopment.Value;
         public static bool OutputAnalytics => bool.Parse(ReadValue("OutputAnalytics"));
         public static bool DisallowIndexing => TryParseBool("DisallowIndexing") ?? false;
-        public static string DocumentationPath => ReadValue("DocumentationPath").TrimEnd('/','\\')+"\\";
-        public static string HtmlContentPath => ReadValue("HtmlContentPath").TrimEnd('/','\\')+"\\";
-        public static string SdkDocsPath => ReadValue("SdkDocsPath").TrimEnd('/','\\')+"\\";
+        public static string DocumentationPath => ReadValue("DocumentationPath").TrimEnd('/','\\')+Path.DirectorySeparatorChar;
+        public static string HtmlContentPath => ReadValue("HtmlContentPath").TrimEnd('/','\\')+Path.DirectorySeparatorChar;
+        public static string SdkDocsPath => ReadValue("SdkDocsPath").TrimEnd('/','\\')+Path.DirectorySeparatorChar;
         public static string LogFilePath => ReadValue("LogFilePath");
         public static bool LogEnabled => TryParseBool("LogEnabled") ?? false;
         public static MessageLevel MinimumLogLevel => (MessageLevel)(AH.ParseInt(ReadValue("MinimumLogLevel")) ?? 0);
