@@ -5,7 +5,7 @@ namespace ObteLio.Web.Pages.Support.Sdk
     /// <summary>
     /// Routes every path under this SDK prefix to this page.
     /// </summary>
-    [RegexUrl("/sdk/inedosdk", ".*")]
+    [RegexUrl("/sdk/privobexsdk", ".*")]
     internal sealed class PrivobexSdkDocPage : SdkDocPageBase
     {
         protected override string SdkProductName
