@@ -118,8 +118,10 @@ namespace ObteLio.Tests
         [Fact]
         public void UpperCaseSdkPathsAndFilesAreNotRedirected()
         {
-            Assert.Equal(HttpStatusCode.OK, this.sites.Default.Get("/buildmaster/logo.txt").StatusCode);
-            Assert.NotEqual(HttpStatusCode.MovedPermanently, this.sites.Default.Get("/sdk/Missing/Type").StatusCode);
+            var site = this.sites.Default;
+            site.Write(Path.Combine(site.App, "WebContent", "Guides", "Read.TXT"), "read");
+            Assert.Equal("read", site.GetText("/Guides/Read.TXT"));
+            Assert.Equal(HttpStatusCode.NotFound, site.Get("/sdk/Missing/Type").StatusCode);
         }
 
         [Fact]
