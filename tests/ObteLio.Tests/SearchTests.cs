@@ -43,7 +43,8 @@ namespace ObteLio.Tests
                 + "<meta name=\"include-client-resources\" content=\"knockoutjs\" /><meta name=\"remarketing\" content=\"none\" /><meta name=\"description\" content=\"Find topics\" /></head>"
                 + "<body>" + body + "</body></html>";
 
-            var html = this.WithSearchPage(page("~/Content.Master", "<p>Results</p><AdditionalSideBarContent><p>Extra links</p></AdditionalSideBarContent>"), "/search");
+            var html = this.WithSearchPage(page("~/Content.Master", "<p>Results</p><form action=\"/search\"><input name=\"q\" /></form><AdditionalSideBarContent><p>Extra links</p></AdditionalSideBarContent>"), "/search");
+            Assert.Contains("AhValidation.InitializeForms();", html);
             Assert.Matches("(?s)<div class=\"sidebar\">.*<p>Extra links</p>.*</div>\\s*<div class=\"content\">\\s*<p>Results</p>", html);
             Assert.Contains("<script type=\"text/javascript\" src=\"/resources/PrivobexLibWeb/knockout.js\"></script>", html);
             Assert.Contains("<meta name=\"description\" content=\"Find topics\" />", html);
@@ -54,6 +55,7 @@ namespace ObteLio.Tests
             html = this.WithSearchPage(page("~/Main.Master", "<p>Results</p>"), "/search");
             Assert.Contains("<header class=\"site-header\">", html);
             Assert.DoesNotContain("class=\"sidebar\"", html);
+            Assert.DoesNotContain("AhValidation.InitializeForms", html);
 
             html = this.WithSearchPage(page("~/Blank.Master", "<p>Results</p>"), "/search");
             Assert.Contains("<p>Results</p>", html);
