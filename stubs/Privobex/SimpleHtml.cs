@@ -21,8 +21,8 @@ namespace Privobex.Web.Controls.SimpleHtml
         }
 
         public new SimpleControlCollection Controls { get; } = new SimpleControlCollection();
-        public string Class { get => this.GetAttribute("class"); set => this.attributes["class"] = value; }
-        public string Style { get => this.GetAttribute("style"); set => this.attributes["style"] = value; }
+        public string Class { get => this.GetAttribute("class"); set => this.SetAttribute("class", value); }
+        public string Style { get => this.GetAttribute("style"); set => this.SetAttribute("style", value); }
         public string InnerHtml { get; set; }
         public string InnerText { get; set; }
 

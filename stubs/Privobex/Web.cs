@@ -105,6 +105,8 @@ namespace Privobex.Web
     /// </summary>
     public sealed class AsyncHandlerWrapper : IHttpHandler
     {
+        private static readonly MethodInfo pushHandler = typeof(HttpContext).GetMethod("PushHandler", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly MethodInfo popHandler = typeof(HttpContext).GetMethod("PopHandler", BindingFlags.Instance | BindingFlags.NonPublic);
         private readonly IHttpAsyncHandler handler;
 
         public AsyncHandlerWrapper(IHttpAsyncHandler handler)
@@ -120,14 +122,14 @@ namespace Privobex.Web
         /// </summary>
         public void ProcessRequest(HttpContext context)
         {
-            typeof(HttpContext).GetMethod("PushHandler", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(context, new object[] { this.handler });
+            pushHandler?.Invoke(context, new object[] { this.handler });
             try
             {
                 this.handler.EndProcessRequest(this.handler.BeginProcessRequest(context, null, null));
             }
             finally
             {
-                typeof(HttpContext).GetMethod("PopHandler", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(context, null);
+                popHandler?.Invoke(context, null);
             }
         }
     }
