@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI.WebControls;
+using Privobex.Web.ClientResources;
 
 namespace Privobex.Web.Controls
 {
@@ -74,13 +75,17 @@ namespace Privobex.Web.Controls
     }
 
     /// <summary>
-    /// A script whose body runs on jQuery's document ready.
+    /// A script whose body runs on jQuery's document ready; the page that creates it includes jQuery.
     /// </summary>
     public sealed class RenderJQueryDocReadyDelegator : ISimpleControl
     {
         private readonly Action<SlimHtmlTextWriter> render;
 
-        public RenderJQueryDocReadyDelegator(Action<SlimHtmlTextWriter> render) => this.render = render;
+        public RenderJQueryDocReadyDelegator(Action<SlimHtmlTextWriter> render)
+        {
+            this.render = render;
+            (HttpContext.Current?.CurrentHandler as IClientResourceHost)?.IncludeClientResource(PrivobexLibCR.jquery);
+        }
 
         public void WriteHtml(SlimHtmlTextWriter writer)
         {

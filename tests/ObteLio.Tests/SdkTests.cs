@@ -49,6 +49,7 @@ namespace ObteLio.Tests
             Assert.Contains($"<title>{title}</title>", html);
             Assert.Contains($"<div class=\"content\">{name} Reference</div>", html);
             Assert.Contains("<link rel=\"stylesheet\" type=\"text/css\" href=\"/Resources/Styles/sdk.css\" />", html);
+            Assert.Contains("<script type=\"text/javascript\" src=\"/resources/PrivobexLib/jquery.min.js\"></script>", html.Substring(0, html.IndexOf("</head>")));
             Assert.Contains("<select id=\"SdkVersion\"><option value=\"2.0\" selected=\"selected\">2.0</option><option value=\"1.0\">1.0</option></select>", html);
             Assert.Contains($"var u='{path}'+v+'';", html);
             Assert.Contains($"<ul class=\"sdk-breadcrumb\"><li><a href=\"{path}/\">{name}</a></li></ul>", html);
