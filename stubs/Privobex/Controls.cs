@@ -46,9 +46,17 @@ namespace Privobex.Web.Controls
         public SimpleVirtualCompositeControl()
         {
         }
+        /// <summary>
+        /// Stands for the children of a control that has them: what is added here goes inside it.
+        /// </summary>
         public SimpleVirtualCompositeControl(ISimpleControl control)
         {
-            this.Controls.Add(control);
+            if (control is SimpleHtml.Element element)
+                this.Controls = element.Controls;
+            else if (control is SimpleVirtualCompositeControl composite)
+                this.Controls = composite.Controls;
+            else
+                this.Controls.Add(control);
         }
         public SimpleVirtualCompositeControl(IEnumerable<ISimpleControl> controls)
         {

@@ -34,7 +34,7 @@ namespace ObteLio.Tests
             var method = withMethod ? "<Method Name=\"Run(String name, Int32 count)\" Url=\"M_Run.htm\" />" : "";
             this.site.Write(Path.Combine(dir, "index.xml"), $"<Index><Namespace Name=\"Acme.Tools\" Url=\"N_Acme_Tools.htm\"><Type Name=\"Runner&lt;T&gt;\" Url=\"T_Runner_1.htm\">{method}</Type></Namespace></Index>");
             this.site.Write(Path.Combine(dir, "index.html"), page($"<p>Index {version}</p><a href=\"N_Acme_Tools.htm\">ns</a><a href=\"T_Runner_1.htm\">type</a>" + (withMethod ? "<a href=\"M_Run.htm\">run</a>" : "")));
-            this.site.Write(Path.Combine(dir, "N_Acme_Tools.htm"), page($"<p>Namespace {version}</p><a href=\"T_Runner_1.htm\">type</a>"));
+            this.site.Write(Path.Combine(dir, "N_Acme_Tools.htm"), page($"<p>Namespace {version}</p><a href=\"T_Runner_1.htm\">type</a><a name=\"top\"></a><a href=\"https://example.com/acme\">outside</a>"));
             this.site.Write(Path.Combine(dir, "T_Runner_1.htm"), page($"<p>Type {version}</p>"));
             if (withMethod)
                 this.site.Write(Path.Combine(dir, "M_Run.htm"), page($"<p>Run {version}</p>"));
@@ -74,7 +74,7 @@ namespace ObteLio.Tests
         public void OlderVersionPagesKeepTheirVersionInLinks()
         {
             var html = this.site.GetText("/sdk/buildmaster/1.0/Acme.Tools");
-            Assert.Contains("<p>Namespace 1.0</p><a href=\"/sdk/buildmaster/1.0/Acme.Tools/Runner(T)\">type</a>", html);
+            Assert.Contains("<p>Namespace 1.0</p><a href=\"/sdk/buildmaster/1.0/Acme.Tools/Runner(T)\">type</a><a name=\"top\"></a><a href=\"https://example.com/acme\">outside</a>", html);
             Assert.Contains("<option value=\"1.0\" selected=\"selected\">1.0</option>", html);
             Assert.Contains("<li><a href=\"/sdk/buildmaster/1.0/\">BuildMaster SDK</a></li>", html);
         }

@@ -40,10 +40,9 @@ namespace ObteLio.Web
         {
             try
             {
-                contentManagers[this.GetType()] = this;
-
                 lock (padlock)
                 {
+                    contentManagers[this.GetType()] = this;
                     this.InitializeInternal();
                 }
             }

@@ -190,6 +190,7 @@ namespace ObteLio.Web
         private static Dictionary<string, string> permanentRedirects;
         private static Dictionary<string, string> temporaryRedirects;
         private static Dictionary<string, string> domainRedirects;
+        private static readonly object redirectsLock = new object();
         private void InitializeRedirects()
         {
             var rebuilt = DateTime.MinValue;
@@ -250,7 +251,13 @@ namespace ObteLio.Web
             DynamicHttpHandling.AddHandler(args =>
             {
                 if (ObteLioConfig.LocalDevelopment && rebuilt < GetRedirectsLastWriteTime())
-                    loadRedirects();
+                {
+                    lock (redirectsLock)
+                    {
+                        if (rebuilt < GetRedirectsLastWriteTime())
+                            loadRedirects();
+                    }
+                }
 
                 if (args.Url.StartsWith("/docs/hedgehog", StringComparison.OrdinalIgnoreCase))
                     return new RedirectHandler("https://blog.example/hedgehog-is-dead-long-live-buildmaster", true).GetHttpHandler(args);

@@ -107,11 +107,12 @@ namespace ObteLio.Web.Controls
                         {
                             // Children go into a wrapper around the new control while sharing the
                             // same buffer, so literal text inside is flushed into that control.
-                            this.WriteElementXml(e.Nodes(), xmlWriter, sb, new SimpleVirtualCompositeControl(ctl));
+                            var inner = new SimpleVirtualCompositeControl(ctl);
+                            this.WriteElementXml(e.Nodes(), xmlWriter, sb, inner);
 
                             // Avoid missing white space after this tag
                             xmlWriter.WriteWhitespace(" ");
-                            this.AddLiteralContent(container.Controls, sb);
+                            this.AddLiteralContent(inner.Controls, sb);
                             sb.Clear();
                         }
                     }
@@ -124,7 +125,7 @@ namespace ObteLio.Web.Controls
                     {
                         var attlist = e.Attributes().ToList();
                         for (int x = 0; x < attlist.Count; x++)
-                            xmlWriter.WriteAttributeString(attlist[x].Name.LocalName, attlist[x].Value);
+                            xmlWriter.WriteAttributeString(e.GetPrefixOfNamespace(attlist[x].Name.Namespace), attlist[x].Name.LocalName, attlist[x].Name.NamespaceName, attlist[x].Value);
                     }
                     // Non-empty elements get a full end tag even if their content is all handled
                     // by rules, so no self-closing tags such as <div/> reach the browser.

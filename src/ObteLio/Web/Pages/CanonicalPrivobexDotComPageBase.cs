@@ -54,12 +54,14 @@ namespace ObteLio.Web.Pages
             {
                 var masterPagePath = Path.Combine(ObteLioConfig.HtmlContentPath, "WebContent", "#templates", this.FauxMasterPagePath);
 
-                // Both the check and the store run without a lock, so concurrent requests may load
-                // the same template twice.
-                if (!fauxMasterPages.ContainsKey(this.FauxMasterPagePath) || fauxMasterPages[this.FauxMasterPagePath].LastWriteTime != File.GetLastWriteTime(masterPagePath))
-                    fauxMasterPages[this.FauxMasterPagePath] = new FauxMasterPageEntry { Entry = LoadFauxMasterPage(masterPagePath), LastWriteTime = File.GetLastWriteTime(masterPagePath) };
+                // The check and the store run under a lock, as requests share the dictionary.
+                lock (fauxMasterPages)
+                {
+                    if (!fauxMasterPages.ContainsKey(this.FauxMasterPagePath) || fauxMasterPages[this.FauxMasterPagePath].LastWriteTime != File.GetLastWriteTime(masterPagePath))
+                        fauxMasterPages[this.FauxMasterPagePath] = new FauxMasterPageEntry { Entry = LoadFauxMasterPage(masterPagePath), LastWriteTime = File.GetLastWriteTime(masterPagePath) };
 
-                return fauxMasterPages[this.FauxMasterPagePath].Entry;
+                    return fauxMasterPages[this.FauxMasterPagePath].Entry;
+                }
             }
         }
 

@@ -54,7 +54,7 @@ namespace ObteLio.Web.SimpleHandlers
                 lessFile = cssFile.Substring(0, cssFile.Length - 3) + "less";
             }
 
-            var ps = new Process
+            using (var ps = new Process
             {
                 StartInfo =
                 {
@@ -64,10 +64,11 @@ namespace ObteLio.Web.SimpleHandlers
                     CreateNoWindow = true,
                     UseShellExecute = false
                 }
-            };
-
-            ps.Start();
-            ps.WaitForExit();
+            })
+            {
+                ps.Start();
+                ps.WaitForExit();
+            }
 
             using (var file = new FileStream(cssFile, FileMode.Open, FileAccess.Read, FileShare.Read | FileShare.Write | FileShare.Delete))
                 file.CopyTo(context.Response.OutputStream);

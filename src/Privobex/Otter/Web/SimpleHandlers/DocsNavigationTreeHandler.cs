@@ -82,7 +82,7 @@ namespace ObteLio.Web.SimpleHandlers
 
             writer.WritePropertyName("nodes");
             writer.WriteStartArray();
-            foreach (var child in node.ChildNodes)
+            foreach (var child in node.ChildNodes.OrderBy(i => i.Sequence))
             {
                 WriteRecursive(writer, child, selectedPath);
             }

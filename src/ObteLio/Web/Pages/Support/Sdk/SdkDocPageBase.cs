@@ -92,8 +92,8 @@ namespace ObteLio.Web.Pages.Support.Sdk
             );
 
             this.Title = this.SdkProductName + " Documentation";
-            // When the directory for the requested version is missing, the cached value is null.
-            // Lookups through it then throw rather than return "not found".
+            // When the directory for the requested version is missing, the cached value is null,
+            // and file lookups through it return "not found".
             this.currentLookup = new Lazy<LookupData>(
                 () => Lookups.GetOrAdd(this.getDocumentationKey.Value, FillLookups)
             );
@@ -189,9 +189,9 @@ namespace ObteLio.Web.Pages.Support.Sdk
                         postFix = "/" + postFix;
                     w.Write("var s=$('#SdkVersion');");
                     w.Write("s.change(function(){");
-                    // Index 0 is the newest version, which gets no version segment, matching the
-                    // URL scheme used in the breadcrumb.
-                    w.Write("var v = this.selectedIndex ?  '/'+s.val() : '';");
+                    // The newest version gets no version segment, matching the URL scheme used in
+                    // the breadcrumb.
+                    w.Write("var v = s.val() != '{0}' ?  '/'+s.val() : '';", HttpUtility.JavaScriptStringEncode(this.AllSdkVersions[0]));
                     w.Write("var u='{0}'+v+'{1}';", HttpUtility.JavaScriptStringEncode(baseUrl), HttpUtility.JavaScriptStringEncode(postFix));
                     w.Write("window.location = u;");
                     w.Write("});");
@@ -208,7 +208,7 @@ namespace ObteLio.Web.Pages.Support.Sdk
         }
 
         private string LookupUrl(string file) => this.currentLookup.Value.FindUrl(file);
-        private string LookupFile(string url) => this.currentLookup.Value.FindFileName(url);
+        private string LookupFile(string url) => this.currentLookup.Value?.FindFileName(url);
 
         /// <summary>
         /// Rebuilds the entry path in URL form and checks it against that version's lookup. A
@@ -260,8 +260,11 @@ namespace ObteLio.Web.Pages.Support.Sdk
             foreach (var link in xDoc.Descendants("a"))
             {
                 var href = (string)link.Attribute("href");
-                // Every body link is treated as a file name from the help package and rewritten to
-                // its friendly URL. A file missing from the lookup leaves just the base URL.
+                // Links without an href and links to outside sites are kept; every other body link
+                // is treated as a file name from the help package and rewritten to its friendly
+                // URL. A file missing from the lookup leaves just the base URL.
+                if (href == null || Regex.IsMatch(href, "^[a-z][a-z0-9+.-]*:", RegexOptions.IgnoreCase))
+                    continue;
                 href = baseUrl + this.LookupUrl(href);
 
                 // Each segment is encoded separately so that the slashes between segments are
